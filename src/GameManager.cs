@@ -363,12 +363,12 @@ public class GameManager : MonoBehaviour
                     ShowMissionsMenu();
                     PauseGame();
                 }
-                else if (ShopMenu.GetComponent<ShopScript>().Tab1.activeSelf == true)
+                else if (ShopMenu.GetComponent<ShopScript>().Tab1.activeInHierarchy == true)
                 {
                     ShowShopMenuTab_1();
                     PauseGame();
                 }
-                else if (ShopMenu.GetComponent<ShopScript>().Tab2.activeSelf == true)
+                else if (ShopMenu.GetComponent<ShopScript>().Tab2.activeInHierarchy == true)
                 {
                     ShowShopMenuTab_2();
                     PauseGame();
@@ -770,22 +770,23 @@ public class GameManager : MonoBehaviour
 
             if (BarOrCasino == 1)
             {
-                RandomBuilding = UnityEngine.Random.Range(1, MediumAmount.Count);
+                RandomBuilding = UnityEngine.Random.Range(0, MediumAmount.Count);
+                PM.CurrentBuilding = MediumAmount[RandomBuilding].GetComponent<BuildingScript>();
             }
 
             if (BarOrCasino == 2)
             {
-                RandomBuilding = UnityEngine.Random.Range(1, SmallAmmount.Count);
+                RandomBuilding = UnityEngine.Random.Range(0, SmallAmmount.Count);
+                PM.CurrentBuilding = SmallAmmount[RandomBuilding].GetComponent<BuildingScript>();
             }
 
             if (BarOrCasino == 3)
             {
-                RandomBuilding = UnityEngine.Random.Range(1, MediumAmount.Count);
+                RandomBuilding = UnityEngine.Random.Range(0, LargeAmount.Count);
+                PM.CurrentBuilding = LargeAmount[RandomBuilding].GetComponent<BuildingScript>();
             }
 
             Debug.Log("Building Type: " + BarOrCasino + " | Random building ID; " + RandomBuilding);
-
-            PM.CurrentBuilding = BuildingArray[RandomBuilding].GetComponent<BuildingScript>();
         }
 
         PM.CurrentBuilding.EnterBuilding(true);

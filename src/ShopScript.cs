@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ShopScript : MonoBehaviour
+{
+    public GameObject Tab1;
+    public GameObject Tab2;
+}

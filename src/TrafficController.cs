@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TrafficController : MonoBehaviour
+{
+    public GameObject[] AiCars;
+}
