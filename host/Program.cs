@@ -82,7 +82,7 @@ public static class Program
         Component Target = Holder == null ? null : Holder.GetComponent(T);
         MethodInfo Method = Target == null ? null : Target.GetType().GetMethod(Name[1], BindingFlags.Public | BindingFlags.Instance);
         object[] Arguments = Words.Length == 2 ? new object[] { Number } : new object[0];
-        if (Method == null || Method.GetParameters().Length != Arguments.Length || (Arguments.Length == 1 && Method.GetParameters()[0].ParameterType != typeof(int)))
+        if (Method == null || Method.ContainsGenericParameters || Method.GetParameters().Length != Arguments.Length || (Arguments.Length == 1 && Method.GetParameters()[0].ParameterType != typeof(int)))
         {
             return "No button " + Words[0] + (Words.Length == 2 ? " taking a number" : "") + " in the scene.";
         }
