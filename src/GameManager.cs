@@ -807,6 +807,7 @@ public class GameManager : MonoBehaviour
         {
             CarDeliverySpot.SetActive(false);
         }
+        AI.CheckMission();
         MissionInfoButton.SetActive(false);
         PM.CanEnterExitBuilding = false;
     }
@@ -818,6 +819,8 @@ public class GameManager : MonoBehaviour
         IsInsideBuilding = false;
         HasPackage = false;
         CurrentMissionType = 0;
+        PackageDeliverySpot.SetActive(false);
+        AI.CheckMission();
         MissionInfoButton.SetActive(false);
         PM.CanEnterExitBuilding = false;
         Destroy(TargetPackage);
@@ -831,7 +834,9 @@ public class GameManager : MonoBehaviour
         HasMission = false;
         PM.LockOnTarget = false;
         CurrentMissionType = 0;
+        AI.CheckMission();
         MissionInfoButton.SetActive(false);
+        PM.SwitchWeapon(0);
         PM.CurrentBuilding.ExitBuilding();
     }
 
@@ -950,6 +955,7 @@ public class GameManager : MonoBehaviour
         if (Money >= BuyPrice)
 		{
 			Money = Money - BuyPrice;
+            UpdateMoneyLabel();
             CarBought = true;
         }
 
@@ -1578,6 +1584,10 @@ public class GameManager : MonoBehaviour
                 IsDrivingMissionCar = true;
                 POPM.NewPopMenu(2, true, 0, "Well done!\nYou got the car i want.\nNow drive it to the delivery area to get paid!", null, false, "", "");
 
+                if (CarDeliverySpot != null)
+                {
+                    CarDeliverySpot.SetActive(false);
+                }
                 CarDeliverySpot = CarDeliverySpotArray[UnityEngine.Random.Range(0, CarDeliverySpotArray.Length)];
                 CarDeliverySpot.SetActive(true);
             }
@@ -1742,6 +1752,7 @@ public class GameManager : MonoBehaviour
             PlayerPrefs.SetInt("OpenedFacebook", 1);
 
             Money = Money + 50;
+            UpdateMoneyLabel();
             SM.PlayMissionFinish();
             SAVE.SaveGame(false);
         }

@@ -97,6 +97,7 @@ public class CarTests
         Program.Run("GameManager.BuyCar 3");
 
         Assert.Equal(100, GM.Money);
+        Assert.Equal("100", GM.MoneyLabel.text);
         Assert.Equal(3, PlayerPrefs.GetInt("OwnedCar"));
         Assert.Same(GM.PlayerCarGO_3, GM.PlayerCar);
         Assert.True(GM.PlayerCar.activeSelf);

@@ -178,7 +178,7 @@ public class MenuTests
         Program.Run("GameManager.QuitGame");
         Application.quitting -= OnQuit;
 
-        Assert.Equal(1050, GM.Money);
+        Assert.Equal("1.050", GM.MoneyLabel.text);
         Assert.Equal(1050, PlayerPrefs.GetInt("Money"));
         Assert.Contains("Open URL: https://www.facebook.com/", Output);
         Assert.Contains("Open URL: https://play.google.com/store/apps/developer", Output);

@@ -177,7 +177,7 @@ public class MissionTests
 
         GM.AcceptMission_Shootout();
         Program.Run("GameManager.QuitMission");
-        Assert.False(GM.HasMission || GM.IsInsideBuilding);
+        Assert.False(GM.HasMission || GM.IsInsideBuilding || GM.CombatControls.activeSelf);
         Assert.Equal(0, GM.CurrentMissionType);
         Assert.Equal(new Vector3(), GM.PlayerCharacter.transform.position);
     }
