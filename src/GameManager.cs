@@ -410,7 +410,7 @@ public class GameManager : MonoBehaviour
         {
             PlayerCharacter.transform.Translate(-Vector3.up * 0.01f);
         }
-        if (PlayerMoveup)
+        if (PlayerMoveUp)
         {
             PlayerCharacter.transform.Translate(Vector3.up * 0.01f);
             if (PlayerCharacter.transform.position.y > PlayerMoveMaxY)
@@ -704,13 +704,13 @@ public class GameManager : MonoBehaviour
         // The same spawn point is both where the package appears and where it is delivered. The
         // package prefab number is 1 to 12, because the upper bound of Range is exclusive.
         int RandomSpawn = UnityEngine.Random.Range(0, PackageSpawnArray.Length);
-        GameObject CurrentPackge = (GameObject)Instantiate(Resources.Load("MissionItems/Packages/Package_" + UnityEngine.Random.Range(1, 13), typeof(GameObject)));
-        CurrentPackge.transform.position = PackageSpawnArray[RandomSpawn].transform.position;
-        CurrentPackge.transform.Translate(Vector3.up);
+        GameObject CurrentPackage = (GameObject)Instantiate(Resources.Load("MissionItems/Packages/Package_" + UnityEngine.Random.Range(1, 13), typeof(GameObject)));
+        CurrentPackage.transform.position = PackageSpawnArray[RandomSpawn].transform.position;
+        CurrentPackage.transform.Translate(Vector3.up);
 
         PackageDeliverySpot = PackageSpawnArray[RandomSpawn];
         PackageDeliverySpot.SetActive(true);
-        TargetPackage = CurrentPackge;
+        TargetPackage = CurrentPackage;
 
         AI.CheckMission();
         MissionInfoButton.SetActive(true);
@@ -743,7 +743,7 @@ public class GameManager : MonoBehaviour
         if (!BuildingTakeOver)
         {
             int RandomBuilding = 0;
-            List<GameObject> SmallAmmount = new List<GameObject>();
+            List<GameObject> SmallAmount = new List<GameObject>();
             List<GameObject> LargeAmount = new List<GameObject>();
             List<GameObject> MediumAmount = new List<GameObject>();
 
@@ -759,7 +759,7 @@ public class GameManager : MonoBehaviour
 
                 if (BuildingArray[z].GetComponent<BuildingScript>().BuildingType == 3)
                 {
-                    SmallAmmount.Add(BuildingArray[z]);
+                    SmallAmount.Add(BuildingArray[z]);
                 }
 
                 if (BuildingArray[z].GetComponent<BuildingScript>().BuildingType == 4)
@@ -776,8 +776,8 @@ public class GameManager : MonoBehaviour
 
             if (BarOrCasino == 2)
             {
-                RandomBuilding = UnityEngine.Random.Range(0, SmallAmmount.Count);
-                PM.CurrentBuilding = SmallAmmount[RandomBuilding].GetComponent<BuildingScript>();
+                RandomBuilding = UnityEngine.Random.Range(0, SmallAmount.Count);
+                PM.CurrentBuilding = SmallAmount[RandomBuilding].GetComponent<BuildingScript>();
             }
 
             if (BarOrCasino == 3)
@@ -1498,7 +1498,7 @@ public class GameManager : MonoBehaviour
     }
 
     private bool PlayerMoveDown;
-    private bool PlayerMoveup;
+    private bool PlayerMoveUp;
     private float PlayerMoveMaxY;
 
     /// <summary>
@@ -1633,10 +1633,10 @@ public class GameManager : MonoBehaviour
         PlayerCharacter.transform.position = new Vector3(PlayerCharacter.transform.position.x, -1, PlayerCharacter.transform.position.z);
 
         yield return new WaitForSeconds(2.5f);
-        PlayerMoveup = true;
+        PlayerMoveUp = true;
 
         yield return new WaitForSeconds(2.9f);
-        PlayerMoveup = false;
+        PlayerMoveUp = false;
 
         PM.PlayingEnterExitCarAnimation = false;
         TPC.m_Animator.SetBool("ExitCar", false);
