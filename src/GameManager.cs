@@ -1459,8 +1459,7 @@ public class GameManager : MonoBehaviour
     //Generic Tools
     private GameObject GetClosestObject(GameObject[] ObjectsArray = null, List<GameObject> ObjectsList = null)
     {
-        // Despite the name, this holds a plain distance, not a squared one.
-        float closestDistanceSqr = Mathf.Infinity;
+        float closestDistance = Mathf.Infinity;
         GameObject closestObj = null;
 
         if(ObjectsArray != null)
@@ -1472,10 +1471,10 @@ public class GameManager : MonoBehaviour
                 {
                     float distance = Vector3.Distance(potentialTarget.transform.position, new Vector3(PlayerCharacter.transform.position.x, potentialTarget.transform.position.y, PlayerCharacter.transform.position.z));
 
-                    if (distance < 3 && distance < closestDistanceSqr)
+                    if (distance < 3 && distance < closestDistance)
                     {
                         closestObj = potentialTarget;
-                        closestDistanceSqr = distance;
+                        closestDistance = distance;
                     }
                 }
             }
@@ -1486,10 +1485,10 @@ public class GameManager : MonoBehaviour
             {
                 float distance = Vector3.Distance(potentialTarget.transform.position, new Vector3(PlayerCharacter.transform.position.x, potentialTarget.transform.position.y, PlayerCharacter.transform.position.z));
 
-                if (distance < 2 && distance < closestDistanceSqr)
+                if (distance < 2 && distance < closestDistance)
                 {
                     closestObj = potentialTarget;
-                    closestDistanceSqr = distance;
+                    closestDistance = distance;
                 }
             }
         }
