@@ -792,7 +792,7 @@ public class GameManager : MonoBehaviour
         PM.CurrentBuilding.EnterBuilding(true);
 
         MissionInfoButton.SetActive(true);
-        EnterExitTexture.transform.transform.gameObject.SetActive(false);
+        EnterExitTexture.gameObject.SetActive(false);
 
         PM.SwitchWeapon(PM.EquippedWeapon);
     }
@@ -849,7 +849,7 @@ public class GameManager : MonoBehaviour
         ShowAdvertisement();
         // The counter is increased before AskForRating reads it. Every seventh finished mission
         // shows the prompt, and the counter is then reset.
-        PlayerPrefs.SetInt("AskForRating", (PlayerPrefs.GetInt("AskForRating") + 1));
+        PlayerPrefs.SetInt("AskForRating", PlayerPrefs.GetInt("AskForRating") + 1);
         AskForRating();
 
         SM.PlayEarnedMoney();
@@ -863,7 +863,7 @@ public class GameManager : MonoBehaviour
             }
             // MissionCarReward was read from the car in ExitVehicle, before PlayerGameObject went
             // back to the character.
-            POPM.NewPopMenu(2, true, 22, "Nice car!\nHere is your payment!\nReward: $" + MissionCarReward + "", null, false, "Continue", "Watch video");
+            POPM.NewPopMenu(2, true, 22, "Nice car!\nHere is your payment!\nReward: $" + MissionCarReward, null, false, "Continue", "Watch video");
             PM.Player_Experience = PM.Player_Experience + MissionCarReward;
             SpawnPooledTextLabel(PlayerGameObject.transform.position, "+" + MissionCarReward + "XP", false, false);
             Money = Money + MissionCarReward;
